@@ -234,6 +234,8 @@ public class DinoAttackController : MonoBehaviour
 
     public void SetEmptyBodyParent()
     {
+        emptybodylastPosition = EmptyBody.localPosition;
+        emptybodylastRotation = EmptyBody.localEulerAngles;
         EmptyBody.SetParent(BodyParent);
     }
     /// <summary>

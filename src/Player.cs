@@ -36,6 +36,17 @@ public class Player : MonoBehaviour
     #endregion
     #region Private Methods
 
+    void Start()
+    {
+        InitializeComponents();
+        InitializeJoystick();
+    }
+
+    void Update()
+    {
+        NavigatePlayer();
+    }
+
     public void InitializeJoystick()
     {
         x = y = 0;

@@ -1,0 +1,9 @@
+public class PlayerHealth
+{
+    public float health;
+
+    public PlayerHealth(float health)
+    {
+        this.health = health;
+    }
+}

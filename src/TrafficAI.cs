@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TrafficAI : MonoBehaviour
+{
+    public bool active;
+}
