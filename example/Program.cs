@@ -30,7 +30,7 @@ for (string line; (line = Console.ReadLine()) != null;)
         else if (command == "show" && words.Length == 1)
             foreach (FieldInfo field in typeof(Variables).GetFields().Concat(typeof(UserPrefs).GetFields()))
                 Console.WriteLine($"{field.DeclaringType.Name}.{field.Name} = {Text(field.GetValue(null))}");
-        else if (command == "show" && words.Length == 2 && GameObject.Find(words[1]) is GameObject shown)
+        else if (command == "show" && GameObject.Find(string.Join(" ", words.Skip(1))) is GameObject shown)
             Show(shown);
         else
             Console.WriteLine("commands: joystick X Y | frames N | send OBJECT METHOD [OTHER] | open POPUP | show [OBJECT]");

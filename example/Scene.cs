@@ -126,6 +126,7 @@ public static class Scene
     {
         GameObject child = new GameObject(name);
         child.transform.SetParent(parent.transform);
+        child.transform.localPosition = Vector3.zero;
         return child;
     }
 
