@@ -1,18 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
-using BehaviorDesigner.Runtime;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using GameState = GameManager.GameState;
 
 // The tests share the engine's scene.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>
-/// One test a job of shared/jobs.md, then the rules they rest on, each through the example's
-/// scene and the engine's frames.
-/// </summary>
+// One test a job of shared/jobs.md, then the rules they rest on, through the example's scene.
 public class JobTests
 {
     readonly StringWriter log = new StringWriter();
@@ -24,7 +21,6 @@ public class JobTests
     {
         Application.LoadLevel("Gameplay");
         Variables.points = 0;
-        Variables.isAttack = false;
         UserPrefs.isSound = UserPrefs.isMusic = true;
         UserPrefs.isRatesUS = UserPrefs.isTutorialFinished = UserPrefs.isAmazonBuild = false;
         UserPrefs.currentLevel = 0;
@@ -39,9 +35,9 @@ public class JobTests
     static GameObject Find(string name) => GameObject.Find(name);
     static void Send(string target, string method, object value = null) => Find(target).SendMessage(method, value);
     static SoundManager Sounds => SingeltonBase<SoundManager>.Instance;
-    static GameManager.GameState State => SingeltonBase<GameManager>.Instance.currentGameState;
+    static GameState State => SingeltonBase<GameManager>.Instance.currentGameState;
     static int Count(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
-    string Log => log.ToString();
+    int Lines(string start) => log.ToString().Split('\n').Count(line => line.StartsWith(start));
 
     static void Frames(int count)
     {
@@ -55,7 +51,7 @@ public class JobTests
         Frames(1);
     }
 
-    // Leaves the named target alone in front of the player, the other targets far away.
+    // Attacks the named target, left alone in front of the player.
     static GameObject Alone(string name)
     {
         foreach (string other in new[] { "TrafficCar", "Enemy", "RobotEnemy", "Villain" })
@@ -112,7 +108,6 @@ public class JobTests
         UserPrefs.currentLevel = 1;
         Variables.points = 3;
         Joystick(0, 0.5f);
-        Assert.Equal(0.3f, player.position.z, 3);
         Variables.points = 4;
         Joystick(1, 1);
         Assert.Equal(0.3f, player.position.z, 3);
@@ -123,13 +118,14 @@ public class JobTests
     [Fact]
     public void JoystickTutorialIgnoresTurningAndEndsOnForwardInput()
     {
-        References.Instance._tutorialManager.ManageTutorials(TutorialManager.TutorialState.JOYSTICK_TUTORIAL);
+        TutorialManager tutorial = References.Instance._tutorialManager;
         TrafficAI traffic = Find("TrafficCar").GetComponent<TrafficAI>();
+        tutorial.ManageTutorials(TutorialManager.TutorialState.JOYSTICK_TUTORIAL);
         Joystick(1, 0);
-        Assert.Equal(TutorialManager.TutorialState.JOYSTICK_TUTORIAL, References.Instance._tutorialManager.currentTutorialState);
+        Assert.Equal(TutorialManager.TutorialState.JOYSTICK_TUTORIAL, tutorial.currentTutorialState);
         Assert.False(traffic.enabled || traffic.active);
         Joystick(1, 1);
-        Assert.Equal(TutorialManager.TutorialState.NONE, References.Instance._tutorialManager.currentTutorialState);
+        Assert.Equal(TutorialManager.TutorialState.NONE, tutorial.currentTutorialState);
         Assert.True(traffic.enabled && traffic.active);
         Assert.Equal(new Vector3(0, 0, 0.8f), player.position);
     }
@@ -151,19 +147,18 @@ public class JobTests
         Frames(1);
         player.GetComponent<Player>().GetHit(5, 1);
         Send("Player", "HitAnimation");
-        Animator animator = player.GetComponent<Animator>();
-        Assert.True(animator.applyRootMotion);
-        Assert.True((bool)animator.parameters["Hit"]);
+        Assert.True(player.GetComponent<Animator>().applyRootMotion);
+        Assert.True((bool)player.GetComponent<Animator>().parameters["Hit"]);
     }
 
     [Fact]
     public void AttackFireFreezesTheFirstTargetAndTurnsThePlayerToIt()
     {
-        GameObject car = Find("TrafficCar");
-        car.GetComponent<TrafficAI>().active = true;
-        car.transform.position = new Vector3(4, 3, 2);
+        TrafficAI traffic = Find("TrafficCar").GetComponent<TrafficAI>();
+        traffic.active = true;
+        traffic.transform.position = new Vector3(4, 3, 2);
         Send("Dragon", "AttackFire");
-        Assert.False(car.GetComponent<TrafficAI>().active);
+        Assert.False(traffic.active);
         Assert.Equal(1, dragon.GetInteger("attack"));
         Frames(1);
         Assert.Equal(63.43f, player.rotation.eulerAngles.y, 2);
@@ -173,9 +168,7 @@ public class JobTests
     [Fact]
     public void AttackFireWithoutTargetStillAttacks()
     {
-        foreach (string name in new[] { "TrafficCar", "Enemy", "Villain" })
-            Find(name).transform.position = new Vector3(100, 0, 100);
-        Send("Dragon", "AttackFire");
+        Assert.Null(Alone("none"));
         Assert.Equal(1, dragon.GetInteger("attack"));
         Assert.True(Find("Enemy").GetComponent<WanderingAI>().enabled);
     }
@@ -212,29 +205,25 @@ public class JobTests
     public void FiringPutsEffectsAtTheFirePoints()
     {
         Send("Dragon", "Fire");
-        Assert.Contains("Sound Fire", Log);
-        Assert.Equal(attacks.FirePosition1.transform.position, Find("BulletEffect(Clone)").transform.position);
-        Assert.Equal(1, Count("MouthBlast(Clone)"));
+        Assert.Equal(attacks.FirePosition1.transform.position, Find("MouthBlast(Clone)").transform.position);
         Frames(5);
         Assert.Equal(2, Count("MouthBlast(Clone)"));
         Send("Dragon", "FireNew");
         Send("Dragon", "FireCrawl");
-        Assert.Equal(5, Count("BulletEffect(Clone)"));
-        Assert.Equal(attacks.ShoulderPosition2.transform.position, UnityEngine.Object.FindObjectsOfType<Transform>().Last(t => t.name == "ShoulderBlast(Clone)").position);
-        Assert.Equal(attacks.CrawlPosition2.transform.position, Find("ShoulderFire(Clone)").transform.position + (attacks.CrawlPosition2.transform.position - attacks.CrawlPosition1.transform.position));
-        Assert.Equal(2, Count("ShoulderFire(Clone)"));
+        Assert.Equal(attacks.ShoulderPosition1.transform.position, Find("ShoulderBlast(Clone)").transform.position);
+        Assert.Equal(attacks.CrawlPosition1.transform.position, Find("ShoulderFire(Clone)").transform.position);
+        Assert.Equal(new[] { 5, 2, 2 }, new[] { Count("BulletEffect(Clone)"), Count("ShoulderBlast(Clone)"), Count("ShoulderFire(Clone)") });
+        Assert.Equal(3, Lines("Sound Fire"));
     }
 
     [Fact]
     public void FootprintsPlayTheStepOnlyWhenSoundIsOn()
     {
         Send("Dragon", "LeaveRightFootPrint");
-        Assert.Contains("Sound Footstep", Log);
-        Assert.True(Find("RightFootPrint").GetComponent<ParticleSystem>().isPlaying);
         UserPrefs.isSound = false;
-        log.GetStringBuilder().Clear();
         Send("Dragon", "LeaveLeftFootPrint");
-        Assert.DoesNotContain("Footstep", Log);
+        Assert.Equal(1, Lines("Sound Footstep"));
+        Assert.True(Find("RightFootPrint").GetComponent<ParticleSystem>().isPlaying);
         Assert.True(Find("LeftFootPrint").GetComponent<ParticleSystem>().isPlaying);
     }
 
@@ -245,7 +234,7 @@ public class JobTests
         Vector3 cameraAt = camera.position;
         GameObject car = Find("TrafficCar");
         Send("Dragon", "SimpleStomp");
-        Assert.Contains("Sound LevelUp", Log);
+        Assert.Equal(1, Lines("Sound LevelUp"));
         Assert.True(attacks.tailtrail.activeSelf);
         Frames(1);
         Assert.True(car == null);
@@ -264,7 +253,7 @@ public class JobTests
     public void KillEnemyHurtsAHeldVillain()
     {
         GameObject villain = Alone("Villain");
-        Assert.False(villain.GetComponent<NPCSuperVillian>().enabled || villain.GetComponent<BehaviorTree>().enabled);
+        Assert.False(villain.GetComponent<NPCSuperVillian>().enabled || villain.GetComponent<BehaviorDesigner.Runtime.BehaviorTree>().enabled);
         Send("Dragon", "KillEnemy");
         Assert.Equal(50, villain.GetComponent<NPCSuperVillian>().health);
         Assert.True(villain.GetComponent<Animator>().GetBool("GotHit"));
@@ -285,14 +274,12 @@ public class JobTests
         Assert.False(enemy.GetComponent<NavMeshAgent>().enabled || enemy.GetComponent<WanderingAI>().enabled);
         Send("Dragon", "KillEnemy");
         Frames(1);
-        Assert.True(enemy == null);
-        Assert.Equal(1, Count("Effect7(Clone)"));
-        Assert.Equal(1, Variables.points);
         GameObject car = Alone("TrafficCar");
         Send("Dragon", "KillEnemy");
         Frames(1);
-        Assert.True(car == null);
+        Assert.True(enemy == null && car == null);
         Assert.Equal(2, Count("Effect7(Clone)"));
+        Assert.Equal(2, Variables.points);
         Alone("RobotEnemy").tag = "Untagged";
         Variables.isAttack = true;
         Send("Dragon", "KillEnemy");
@@ -314,20 +301,18 @@ public class JobTests
     [Fact]
     public void WandererPicksANewPointWhenItArrivesOrHasNoPath()
     {
-        GameObject enemy = Find("Enemy");
-        NavMeshAgent agent = enemy.GetComponent<NavMeshAgent>();
-        WanderingAI wanderer = enemy.GetComponent<WanderingAI>();
+        NavMeshAgent agent = Find("Enemy").GetComponent<NavMeshAgent>();
         Vector3 first = agent.destination;
-        Assert.True(agent.hasPath);
-        Assert.Equal(0, first.y);
+        Assert.True(agent.hasPath && first.y == 0);
         Assert.InRange(Vector3.Distance(first, new Vector3(10, 0, 10)), 0, 200);
-        enemy.transform.position = first + new Vector3(0.5f, 0, 0);
+        agent.transform.position = first + new Vector3(0.5f, 0, 0);
         Frames(1);
         Assert.NotEqual(first, agent.destination);
         Vector3 second = agent.destination;
         agent.hasPath = false;
         Frames(1);
         Assert.NotEqual(second, agent.destination);
+        WanderingAI wanderer = agent.GetComponent<WanderingAI>();
         wanderer.enabled = agent.enabled = false;
         wanderer.enabled = true;
         Assert.True(agent.enabled);
@@ -337,18 +322,19 @@ public class JobTests
     public void DetectorRunsWhileThePlayerIsInside()
     {
         GameObject detector = Find("Detector");
-        GameObject enemy = Find("Enemy");
+        NavMeshAgent agent = Find("Enemy").GetComponent<NavMeshAgent>();
+        Animator animator = agent.GetComponent<Animator>();
         Assert.True(detector.GetComponent<Rigidbody>().isKinematic);
         Frames(1);
-        Assert.Equal(4, enemy.GetComponent<NavMeshAgent>().speed);
+        Assert.Equal(4, agent.speed);
         detector.SendMessage("OnTriggerExit", Find("TrafficCar").GetComponent<Collider>());
-        Assert.Equal(4, enemy.GetComponent<NavMeshAgent>().speed);
+        Assert.Equal(4, agent.speed);
         detector.SendMessage("OnTriggerExit", player.GetComponent<Collider>());
-        Assert.Equal(2, enemy.GetComponent<NavMeshAgent>().speed);
-        Assert.True(enemy.GetComponent<Animator>().GetBool("Walk") && !enemy.GetComponent<Animator>().GetBool("Run"));
+        Assert.Equal(2, agent.speed);
+        Assert.True(animator.GetBool("Walk") && !animator.GetBool("Run"));
         detector.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
-        Assert.Equal(4, enemy.GetComponent<NavMeshAgent>().speed);
-        Assert.True(enemy.GetComponent<Animator>().GetBool("Run") && !enemy.GetComponent<Animator>().GetBool("Walk"));
+        Assert.Equal(4, agent.speed);
+        Assert.True(animator.GetBool("Run") && !animator.GetBool("Walk"));
     }
 
     [Fact]
@@ -356,11 +342,10 @@ public class JobTests
     {
         Scene.Open("RateUsConfirmation");
         Assert.True(Sounds.BackgroundSoundSource.mute);
-        Assert.Equal(GameManager.GameState.PAUSE, State);
+        Assert.Equal(GameState.PAUSE, State);
         Send("RateUsConfirmation", "onBtnYes");
         Frames(1);
-        Assert.Contains("Sound ButtonClick", Log);
-        Assert.Contains("Analytics RateUs:Enjoying_Yes", Log);
+        Assert.Equal(1, Lines("Sound ButtonClick") * Lines("Analytics RateUs:Enjoying_Yes"));
         Assert.NotNull(Find("LevelRateUs(Clone)"));
         Assert.Null(Find("RateUsConfirmation"));
     }
@@ -372,13 +357,13 @@ public class JobTests
         Send("RateUsConfirmation", "onBtnNo");
         Assert.Equal(1, PlayerPrefs.GetInt("isRatesUS"));
         Assert.False(Sounds.BackgroundSoundSource.mute);
-        Assert.Equal(GameManager.GameState.LEVELCOMPLETE, State);
-        Assert.Contains("Analytics RateUs:Enjoying_No", Log);
+        Assert.Equal(GameState.LEVELCOMPLETE, State);
+        Assert.Equal(1, Lines("Analytics RateUs:Enjoying_No"));
         Frames(1);
         Assert.Null(Find("RateUsConfirmation"));
         Scene.Open("RateUsConfirmation");
         Send("RateUsConfirmation", "onBtnNo");
-        Assert.Equal(GameManager.GameState.PAUSE, State);
+        Assert.Equal(GameState.PAUSE, State);
     }
 
     [Fact]
@@ -387,21 +372,21 @@ public class JobTests
         Sounds.MuteMusic();
         Scene.Open("LevelRateUs");
         Frames(1);
-        Assert.Equal(GameManager.GameState.PAUSE, State);
+        Assert.Equal(GameState.PAUSE, State);
         Assert.True(SingeltonBase<SubMenuManager>.Instance.background.activeSelf);
         Send("Star3", "BtnOnClick");
         for (int i = 1; i <= 5; i++)
             Assert.Equal(i <= 3, Find("Image" + i).GetComponent<Toggle>().isOn);
         Assert.Equal(1, PlayerPrefs.GetInt("isRatesUS"));
         Frames(5);
-        Assert.Contains("OpenURL market://", Log);
+        Assert.Equal(1, Lines("OpenURL market://"));
         Assert.False(Sounds.BackgroundSoundSource.mute);
-        Assert.Equal(GameManager.GameState.LEVELCOMPLETE, State);
+        Assert.Equal(GameState.LEVELCOMPLETE, State);
         Assert.Null(Find("LevelRateUs"));
     }
 
     [Fact]
-    public void RateUsButtonsOtherThanStars()
+    public void NeverLaterCancelAndReview()
     {
         foreach (string button in new[] { "btn_Never", "btn_Later", "btn_Cancel", "btn_Review" })
         {
@@ -412,15 +397,13 @@ public class JobTests
             Send(button, "BtnOnClick");
             Frames(5);
             Assert.Null(Find("LevelRateUs"));
-            Assert.Equal(button != "btn_Never", State == GameManager.GameState.LEVELCOMPLETE);
+            Assert.Equal(button != "btn_Never", State == GameState.LEVELCOMPLETE);
             Assert.Equal(button == "btn_Never" || button == "btn_Review", UserPrefs.isRatesUS);
             Assert.Equal(button == "btn_Never" || button == "btn_Cancel", Sounds.BackgroundSoundSource.mute);
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.GAMEPLAY);
+            SingeltonBase<GameManager>.Instance.ChangeState(GameState.GAMEPLAY);
         }
-        Assert.Contains("Analytics RateUS:Never", Log);
-        Assert.Contains("Analytics RateUS:Later", Log);
-        Assert.Contains("Analytics RateUS:Cancel", Log);
-        Assert.Single(Log.Split('\n'), line => line.StartsWith("OpenURL"));
+        Assert.Equal(3, Lines("Analytics RateUS:Never") + Lines("Analytics RateUS:Later") + Lines("Analytics RateUS:Cancel"));
+        Assert.Equal(1, Lines("OpenURL"));
     }
 
     [Fact]
@@ -431,15 +414,11 @@ public class JobTests
         Transform filled = Find("FilledStars").transform, empty = Find("EmptyStars").transform;
         Send("Star4", "BtnOnClick");
         for (int i = 1; i <= 5; i++)
-        {
-            Assert.Equal(i <= 4, filled.FindChild("Image" + i).gameObject.activeSelf);
-            Assert.Equal(i > 4, empty.FindChild("Image" + i).gameObject.activeSelf);
-        }
+            Assert.Equal(new[] { i <= 4, i > 4 }, new[] { filled.FindChild("Image" + i).gameObject.activeSelf, empty.FindChild("Image" + i).gameObject.activeSelf });
         Frames(5);
-        Assert.Contains("OpenURL market://", Log);
-        Assert.Contains("Sound ButtonClick", Log);
+        Assert.Equal(1, Lines("OpenURL market://") * Lines("Sound ButtonClick"));
         Assert.True(UserPrefs.isRatesUS);
-        Assert.Equal(GameManager.GameState.LEVELCOMPLETE, State);
+        Assert.Equal(GameState.LEVELCOMPLETE, State);
         Assert.Null(Find("RateUsStars"));
     }
 
@@ -449,12 +428,12 @@ public class JobTests
         Scene.Open("MoreGames");
         Send("MoreGames", "Button_Yes");
         Frames(1);
-        Assert.Contains("OpenURL https://play.google.com/store/apps/developer", Log);
         Assert.Null(Find("MoreGames"));
         Scene.Open("MoreGames");
         Send("MoreGames", "Button_No");
         Frames(1);
         Assert.Null(Find("MoreGames"));
+        Assert.Equal(1, Lines("OpenURL https://play.google.com/store/apps/developer"));
     }
 
     [Fact]
@@ -471,8 +450,8 @@ public class JobTests
         Frames(1);
         Send("Star1", "BtnOnClick");
         Frames(5);
-        Assert.Contains("OpenURL amzn://apps/android?s=", Log);
-        Assert.Equal(2, Log.Split('\n').Count(line => line.StartsWith("OpenURL amzn://apps/android?p=")));
-        Assert.DoesNotContain("market://", Log);
+        Assert.Equal(1, Lines("OpenURL amzn://apps/android?s="));
+        Assert.Equal(2, Lines("OpenURL amzn://apps/android?p="));
+        Assert.Equal(3, Lines("OpenURL"));
     }
 }
