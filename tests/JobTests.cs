@@ -79,6 +79,9 @@ public class JobTests
     public void JoystickBandsSetSpeedMotionAndVolume()
     {
         Player script = player.GetComponent<Player>();
+        Joystick(0, 0.9f);
+        Assert.Equal(8, script.moveSpeed);
+        Assert.Equal(1f, Sounds.BackgroundSoundSource.volume);
         Joystick(0, 0.5f);
         Assert.Equal(6, script.moveSpeed);
         Assert.True(Sounds.RunSoundSource.isPlaying);
@@ -86,9 +89,6 @@ public class JobTests
         Assert.Equal(6, script.moveSpeed);
         Assert.Equal(0.71f, Sounds.BackgroundSoundSource.volume);
         Assert.False(Sounds.RunSoundSource.isPlaying);
-        Joystick(0, 0.9f);
-        Assert.Equal(8, script.moveSpeed);
-        Assert.Equal(0.71f, Sounds.BackgroundSoundSource.volume);
         References.Instance.RoboAnimator.Play("MovementBlendTree");
         Joystick(0, 0.9f);
         Assert.Equal(0.45f, Sounds.BackgroundSoundSource.volume);
