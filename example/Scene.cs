@@ -68,11 +68,9 @@ public static class Scene
         TrafficAI traffic = car.AddComponent<TrafficAI>();
         traffic.enabled = false;
 
-        GameObject enemy = new GameObject("Enemy") { tag = "Enemy" };
-        enemy.transform.position = new Vector3(10, 0, 10);
+        GameObject enemy = Prop("Enemy", "Enemy", new Vector3(10, 0, 10));
         enemy.AddComponent<NavMeshAgent>();
         enemy.AddComponent<Animator>();
-        enemy.AddComponent<Collider>();
         enemy.AddComponent<WanderingAI>();
         GameObject detector = Child(enemy, "Detector");
         detector.AddComponent<Collider>();
