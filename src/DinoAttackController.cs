@@ -36,8 +36,8 @@ public class DinoAttackController : MonoBehaviour
                     // Freeze the enemy!!
 
                     CurrrentCollider = c;
-                    // LateUpdate turns the parent toward this target once, then clears both turn
-                    // and the target.
+                    // LateUpdate turns the parent toward this target once, then clears turn;
+                    // KillEnemy lets the target go.
                     turn = true;
                     // Each AI component is checked separately because a target may carry any mix
                     // of them. TrafficAI is stopped through its active flag, not enabled.
@@ -269,7 +269,6 @@ public class DinoAttackController : MonoBehaviour
                 // it.
                 transform.parent.localEulerAngles = new Vector3(0, transform.parent.localEulerAngles.y, 0);
                 turn = false;
-                CurrrentCollider = null;
             }
         }
     }
@@ -277,12 +276,16 @@ public class DinoAttackController : MonoBehaviour
     /// <summary>
     /// Damage depends on the target's tag. Super villains and robots lose 50 health; traffic and
     /// enemies get a range 15 stomp with an effect at the player. Any other tag clears
-    /// Variables.isAttack. CurrrentCollider must be non-null here.
+    /// Variables.isAttack, and so does an attack with no target held. The target is let go after.
     /// </summary>
     public void KillEnemy()
     {
 
-        if (CurrrentCollider.gameObject.CompareTag("SuperVillian"))
+        if (CurrrentCollider == null)
+        {
+            Variables.isAttack = false;
+        }
+        else if (CurrrentCollider.gameObject.CompareTag("SuperVillian"))
         {
             CurrrentCollider.gameObject.GetComponent<NPCSuperVillian>().ReduceHeath(50f);
             CurrrentCollider.gameObject.GetComponent<Animator>().SetBool("GotHit", true);
@@ -314,6 +317,7 @@ public class DinoAttackController : MonoBehaviour
         {
             Variables.isAttack = false;
         }
+        CurrrentCollider = null;
     }
 
 }

@@ -36,6 +36,18 @@ public class LevelRateUsListener : MonoBehaviour
 
             // Never, Review and a star choice set isRatesUS; Later and Cancel leave it as it was.
             UserPrefs.isRatesUS = true;
+            UserPrefs.Save();
+            if (UserPrefs.isSound)
+            {
+                SingeltonBase<SoundManager>.Instance.UnMuteSound();
+            }
+
+            if (UserPrefs.isMusic)
+            {
+                SingeltonBase<SoundManager>.Instance.UnMuteMusic();
+            }
+
+            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.LEVELCOMPLETIONSOUND, GameManager.GameState.LEVELCOMPLETE);
         }
         else if (name.Equals("btn_Later"))
         {
@@ -270,6 +282,7 @@ public class RateUsContoller : MonoBehaviour
         }
 
         UserPrefs.isRatesUS = true;
+        UserPrefs.Save();
         Destroy(GameObject.FindWithTag("RateUs"));
 
         SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND,GameManager.GameState.LEVELCOMPLETE);

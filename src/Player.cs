@@ -64,6 +64,7 @@ public class Player : MonoBehaviour
 
     public void IntializeParamters(float speed)
     {
+        moveSpeed = speed;
         turnSpeed = 65;
     }
 

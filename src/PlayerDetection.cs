@@ -34,13 +34,12 @@ public class PlayerDetection : MonoBehaviour {
     }
 
     /// <summary>
-    /// Start runs after Awake, so the enemy begins running at RunSpeed and drops to walking only
-    /// after the player leaves the trigger.
+    /// The enemy begins walking at WalkSpeed and runs only once the player enters the trigger.
     /// </summary>
     void Start () {
-        anim.SetBool("Run", true);
-        anim.SetBool("Walk", false);
-        agent.speed = RunSpeed;
+        anim.SetBool("Run", false);
+        anim.SetBool("Walk", true);
+        agent.speed = WalkSpeed;
 
     }
 

@@ -28,8 +28,8 @@ public class WanderingAI : MonoBehaviour
         if (agent.isActiveAndEnabled)
         {
             // A new point is chosen within 1 unit of the destination or when the agent has no
-            // path.
-            if (Vector3.Distance(transform.position, agent.destination) < 1 || !agent.hasPath)
+            // path and none is pending.
+            if (Vector3.Distance(transform.position, agent.destination) < 1 || (!agent.pathPending && !agent.hasPath))
             {
                 newPos = RandomNavSphere(transform.position, wanderRadius, -1);
                 agent.SetDestination(newPos);

@@ -97,6 +97,8 @@ namespace UnityEngine
         public float speed = 3.5f;
         public Vector3 destination;
         public bool hasPath;
+        // SetDestination makes the path at once, so none is ever pending.
+        public bool pathPending => false;
 
         public bool SetDestination(Vector3 target)
         {

@@ -171,6 +171,9 @@ public class JobTests
         Assert.Null(Alone("none"));
         Assert.Equal(1, dragon.GetInteger("attack"));
         Assert.True(Find("Enemy").GetComponent<WanderingAI>().enabled);
+        Variables.isAttack = true;
+        Send("Dragon", "KillEnemy");
+        Assert.False(Variables.isAttack);
     }
 
     [Fact]
@@ -254,6 +257,7 @@ public class JobTests
     {
         GameObject villain = Alone("Villain");
         Assert.False(villain.GetComponent<NPCSuperVillian>().enabled || villain.GetComponent<BehaviorDesigner.Runtime.BehaviorTree>().enabled);
+        Frames(1);
         Send("Dragon", "KillEnemy");
         Assert.Equal(50, villain.GetComponent<NPCSuperVillian>().health);
         Assert.True(villain.GetComponent<Animator>().GetBool("GotHit"));
@@ -326,15 +330,15 @@ public class JobTests
         Animator animator = agent.GetComponent<Animator>();
         Assert.True(detector.GetComponent<Rigidbody>().isKinematic);
         Frames(1);
-        Assert.Equal(4, agent.speed);
-        detector.SendMessage("OnTriggerExit", Find("TrafficCar").GetComponent<Collider>());
-        Assert.Equal(4, agent.speed);
-        detector.SendMessage("OnTriggerExit", player.GetComponent<Collider>());
         Assert.Equal(2, agent.speed);
         Assert.True(animator.GetBool("Walk") && !animator.GetBool("Run"));
         detector.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
         Assert.Equal(4, agent.speed);
         Assert.True(animator.GetBool("Run") && !animator.GetBool("Walk"));
+        detector.SendMessage("OnTriggerExit", Find("TrafficCar").GetComponent<Collider>());
+        Assert.Equal(4, agent.speed);
+        detector.SendMessage("OnTriggerExit", player.GetComponent<Collider>());
+        Assert.Equal(2, agent.speed);
     }
 
     [Fact]
@@ -391,15 +395,16 @@ public class JobTests
         foreach (string button in new[] { "btn_Never", "btn_Later", "btn_Cancel", "btn_Review" })
         {
             UserPrefs.isRatesUS = false;
+            UserPrefs.Save();
             Sounds.MuteMusic();
             Scene.Open("LevelRateUs");
             Frames(1);
             Send(button, "BtnOnClick");
             Frames(5);
             Assert.Null(Find("LevelRateUs"));
-            Assert.Equal(button != "btn_Never", State == GameState.LEVELCOMPLETE);
-            Assert.Equal(button == "btn_Never" || button == "btn_Review", UserPrefs.isRatesUS);
-            Assert.Equal(button == "btn_Never" || button == "btn_Cancel", Sounds.BackgroundSoundSource.mute);
+            Assert.Equal(GameState.LEVELCOMPLETE, State);
+            Assert.Equal(button == "btn_Never" || button == "btn_Review", PlayerPrefs.GetInt("isRatesUS") == 1);
+            Assert.Equal(button == "btn_Cancel", Sounds.BackgroundSoundSource.mute);
             SingeltonBase<GameManager>.Instance.ChangeState(GameState.GAMEPLAY);
         }
         Assert.Equal(3, Lines("Analytics RateUS:Never") + Lines("Analytics RateUS:Later") + Lines("Analytics RateUS:Cancel"));
@@ -417,7 +422,7 @@ public class JobTests
             Assert.Equal(new[] { i <= 4, i > 4 }, new[] { filled.FindChild("Image" + i).gameObject.activeSelf, empty.FindChild("Image" + i).gameObject.activeSelf });
         Frames(5);
         Assert.Equal(1, Lines("OpenURL market://") * Lines("Sound ButtonClick"));
-        Assert.True(UserPrefs.isRatesUS);
+        Assert.Equal(1, PlayerPrefs.GetInt("isRatesUS"));
         Assert.Equal(GameState.LEVELCOMPLETE, State);
         Assert.Null(Find("RateUsStars"));
     }
