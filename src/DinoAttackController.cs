@@ -15,14 +15,14 @@ public class DinoAttackController : MonoBehaviour
 
     Vector3 emptybodylastPosition;
     Vector3 emptybodylastRotation;
-    Collider CurrrentCollider;
+    Collider currentCollider;
     bool turn;
     public void AttackFire()
     {
         #region Choose Next Enemy Target
         // A held target is kept, so the search runs only when none is held. Repeated calls just
         // set the attack value again.
-        if (CurrrentCollider == null)
+        if (currentCollider == null)
         {
             allColliders = null;
             // The sphere is centred 2 units ahead of the parent with radius 20, so targets up to
@@ -35,7 +35,7 @@ public class DinoAttackController : MonoBehaviour
                 {
                     // Freeze the enemy!!
 
-                    CurrrentCollider = c;
+                    currentCollider = c;
                     // LateUpdate turns the parent toward this target once, then clears turn;
                     // KillEnemy lets the target go.
                     turn = true;
@@ -65,7 +65,7 @@ public class DinoAttackController : MonoBehaviour
     public void BiteAttack()
     {
         #region Choose Next Enemy Target
-        if (CurrrentCollider == null)
+        if (currentCollider == null)
         {
             allColliders = null;
             // Radius 3 instead of 20, so a bite only grabs something right in front.
@@ -76,7 +76,7 @@ public class DinoAttackController : MonoBehaviour
                 {
                     // Freeze the enemy!!
 
-                    CurrrentCollider = c;
+                    currentCollider = c;
                     turn = true;
                     if (c.GetComponent<NPCSuperVillian>())
                         c.GetComponent<NPCSuperVillian>().enabled = false;
@@ -116,12 +116,12 @@ public class DinoAttackController : MonoBehaviour
     /// Runs 1.5 s after a bite. It releases the victim to the scene root only if it still exists,
     /// since a destroyed object tests false. The stomp with range 3 runs either way.
     /// </summary>
-    IEnumerator ChewAndSpit(Transform victum)
+    IEnumerator ChewAndSpit(Transform victim)
     {
         yield return new WaitForSeconds(1.5f);
-        if (victum)
+        if (victim)
         {
-            victum.parent = null;
+            victim.parent = null;
         }
         AttackTarget(3);
     }
@@ -255,16 +255,16 @@ public class DinoAttackController : MonoBehaviour
     /// </summary>
     void LateUpdate()
     {
-        if (turn == true && CurrrentCollider != null)
+        if (turn == true && currentCollider != null)
         {
             // If the held target's tag no longer matches, turn stays set and the target stays
             // held.
-            if (CurrrentCollider.CompareTag("Enemy") || CurrrentCollider.CompareTag("Robot") || CurrrentCollider.CompareTag("TrafficCar") || CurrrentCollider.CompareTag("SuperVillian"))
+            if (currentCollider.CompareTag("Enemy") || currentCollider.CompareTag("Robot") || currentCollider.CompareTag("TrafficCar") || currentCollider.CompareTag("SuperVillian"))
             {
-                Vector3 tempDir = CurrrentCollider.gameObject.transform.position - transform.parent.position;
+                Vector3 tempDir = currentCollider.gameObject.transform.position - transform.parent.position;
                 Quaternion _lookRotation = Quaternion.LookRotation(tempDir);
                 transform.parent.localEulerAngles = new Vector3(-_lookRotation.eulerAngles.z, _lookRotation.eulerAngles.y, _lookRotation.eulerAngles.x);
-                transform.parent.transform.LookAt(CurrrentCollider.gameObject.transform);
+                transform.parent.transform.LookAt(currentCollider.gameObject.transform);
                 // Keeps only yaw, so the body stays upright even when the target is above or below
                 // it.
                 transform.parent.localEulerAngles = new Vector3(0, transform.parent.localEulerAngles.y, 0);
@@ -281,34 +281,34 @@ public class DinoAttackController : MonoBehaviour
     public void KillEnemy()
     {
 
-        if (CurrrentCollider == null)
+        if (currentCollider == null)
         {
             Variables.isAttack = false;
         }
-        else if (CurrrentCollider.gameObject.CompareTag("SuperVillian"))
+        else if (currentCollider.gameObject.CompareTag("SuperVillian"))
         {
-            CurrrentCollider.gameObject.GetComponent<NPCSuperVillian>().ReduceHeath(50f);
-            CurrrentCollider.gameObject.GetComponent<Animator>().SetBool("GotHit", true);
+            currentCollider.gameObject.GetComponent<NPCSuperVillian>().ReduceHeath(50f);
+            currentCollider.gameObject.GetComponent<Animator>().SetBool("GotHit", true);
 
             // The int overload excludes the maximum, so the index is 0 to Length-1. An empty array
             // leaves no valid index.
             int randomEffect = Random.Range(0, References.Instance._playerAttackController.hit_effects.Length);
-            GameObject PlayeHitInstance = Instantiate(References.Instance._playerAttackController.hit_effects[randomEffect], References.Instance._playerAttackController.player_hit_Effect_position.position, Quaternion.identity) as GameObject;
+            GameObject playerHitInstance = Instantiate(References.Instance._playerAttackController.hit_effects[randomEffect], References.Instance._playerAttackController.player_hit_Effect_position.position, Quaternion.identity) as GameObject;
 
 
             // The hit effect is removed after 0.3 s.
-            Destroy(PlayeHitInstance, .3f);
+            Destroy(playerHitInstance, .3f);
         }
-        else if (CurrrentCollider.gameObject.CompareTag("Robot"))
+        else if (currentCollider.gameObject.CompareTag("Robot"))
         {
-            CurrrentCollider.gameObject.GetComponent<EnemyHealthController>().ReduceHealthEnemy(50);
+            currentCollider.gameObject.GetComponent<EnemyHealthController>().ReduceHealthEnemy(50);
         }
-        else if (CurrrentCollider.CompareTag("TrafficCar"))
+        else if (currentCollider.CompareTag("TrafficCar"))
         {
             AttackTarget(15);
             Instantiate(Resources.Load("Effects/Effect7"), References.Instance.player.position, Quaternion.identity);
         }
-        else if (CurrrentCollider.CompareTag("Enemy"))
+        else if (currentCollider.CompareTag("Enemy"))
         {
             AttackTarget(15);
             Instantiate(Resources.Load("Effects/Effect7"), References.Instance.player.position, Quaternion.identity);
@@ -317,7 +317,7 @@ public class DinoAttackController : MonoBehaviour
         {
             Variables.isAttack = false;
         }
-        CurrrentCollider = null;
+        currentCollider = null;
     }
 
 }
