@@ -98,11 +98,10 @@ public class DinoAttackController : MonoBehaviour
 
                     References.Instance.DragonAnimator.SetInteger("attack", 5);
 
-                    Transform tempTransform = headOfCroc;
                     // Parenting the victim to the head makes it follow the bite animation until
                     // ChewAndSpit releases it.
-                    c.transform.parent = tempTransform;
-                    GameObject tempStomp = (GameObject)Instantiate(stompEffect2, c.transform.position, Quaternion.identity);
+                    c.transform.parent = headOfCroc;
+                    Instantiate(stompEffect2, c.transform.position, Quaternion.identity);
                     StartCoroutine(ChewAndSpit(c.transform));
                     return;
                 }
@@ -193,7 +192,7 @@ public class DinoAttackController : MonoBehaviour
 
     public void StompEffect()
     {
-        GameObject tempStomp = (GameObject)Instantiate(stompEffect, stompAttackTransform.position, Quaternion.identity);
+        Instantiate(stompEffect, stompAttackTransform.position, Quaternion.identity);
     }
 
     public void TailEffect()
