@@ -79,7 +79,7 @@ public class Player : MonoBehaviour
         }
         if (Variables.points < Constants.LevelTargetPoints[UserPrefs.currentLevel])
         {
-            x = References.Instance.Joystick.position.x * 1f;
+            x = References.Instance.Joystick.position.x;
             y = References.Instance.Joystick.position.y;
         }
         if (Variables.points >= Constants.LevelTargetPoints[UserPrefs.currentLevel])
