@@ -43,9 +43,9 @@ public class PlayerDetection : MonoBehaviour {
 
     }
 
-    private void OnTriggerEnter(Collider Collide)
+    private void OnTriggerEnter(Collider other)
     {
-        if (Collide.CompareTag("Player"))
+        if (other.CompareTag("Player"))
         {
             if (transform.parent.CompareTag("Enemy")) 
             {
@@ -56,9 +56,9 @@ public class PlayerDetection : MonoBehaviour {
         }
     }
 
-    private void OnTriggerExit(Collider Collide)
+    private void OnTriggerExit(Collider other)
     {
-        if (Collide.CompareTag("Player"))
+        if (other.CompareTag("Player"))
         {
 
             anim.SetBool("Walk", true);
