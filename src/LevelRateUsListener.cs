@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-#region Level Completion Ratus us Pop Up LISTENER 
+#region Level Completion Rate Us Pop Up LISTENER
 /// <summary>
 /// Level rate us listener.
 /// </summary>
@@ -79,10 +79,9 @@ public class LevelRateUsListener : MonoBehaviour
         }
         else
         {
-            string imageName = name;
             // GetNumericValue returns -1 for a non-digit, so a name without a trailing digit fills
             // no stars but still opens the store.
-            int starCount = (int)char.GetNumericValue(imageName[imageName.Length - 1]);
+            int starCount = (int)char.GetNumericValue(name[name.Length - 1]);
             for (int i = 1; i <= starCount; i++)
             {
                 string star = "Image" + i;
@@ -134,12 +133,9 @@ public class LevelRateUsListener : MonoBehaviour
         Application.OpenURL("market://details?id=com.bralaria.robot.crocodileattack");
     }
 }
-#endregion Level Completion Ratus us Pop Up LISTENER
+#endregion Level Completion Rate Us Pop Up LISTENER
 
 #region MORE GAMES LISTENER
-/// <summary>
-/// LOOK AND FEEL
-/// </summary>
 public class MoreGamesListener : MonoBehaviour
 {
     private void Start()
@@ -170,9 +166,6 @@ public class MoreGamesListener : MonoBehaviour
 #endregion MORE GAMES LISTENER
 
 #region Rate Us PopUp LISTENER
-/// <summary>
-/// NEW CODE
-/// </summary>
 public class RateUsConfirmationListener : MonoBehaviour
 {
     // to add the pop up that asks user if he enjoyed the game
@@ -251,8 +244,7 @@ public class RateUsContoller : MonoBehaviour
 
     public void BtnOnClick()
     {
-        string imageName = name;
-        int starCount = (int)char.GetNumericValue(imageName[imageName.Length - 1]);
+        int starCount = (int)char.GetNumericValue(name[name.Length - 1]);
         // For a name ending in 3, Image1 to Image3 are shown filled and their empty counterparts
         // hidden.
         for (int i = 1; i <= starCount; i++)
@@ -295,4 +287,4 @@ public class RateUsContoller : MonoBehaviour
     }
 }
 
-#endregion Level ComPlete Rate Us Code
+#endregion Level Complete RATEUS
